@@ -42,7 +42,7 @@ namespace ESRI.ArcGIS.JTX.Utilities
       }
       catch (Exception)
       {
-        throw new Exception(Resources.InvalidMethodName);
+        throw new Exception(string.Format(Resources.InvalidMethodName, methodName));
       }
     }    
   }

@@ -524,6 +524,16 @@ namespace ESRI.ArcGIS.JTX.CommonUtilities {
       PROPERTY_DBCLIENT, PROPERTY_DBCONN, PROPERTY_DATABASE, PROPERTY_USER
     };
 
+    /// <summary>
+    /// Event id of the messages logged while repointing a map.
+    /// </summary>
+    public static int EVENTLOGID_INITIALIZE_ERROR = 101;
+
+    /// <summary>
+    /// Event id of the messages logged while firing change notifications.
+    /// </summary>
+    public static int EVENTLOGID_SEND_NOTIFICATION_MESSAGES = 102;
+
     public static string PATH_TO_HELP = @"Help";
     public static string HELPCHM_NAME = "arcgis_workflow_manager.chm";
   }

@@ -452,6 +452,9 @@ namespace ESRI.ArcGIS.JTX.CommonUtilities
         [SuppressMessage("Microsoft.Design", "CA1062:Validate arguments of public methods", MessageId = "1")]
         public static void MakeStringXMLSafe(System.Text.StringBuilder strXML)
         {
+            System.IO.StringReader pReader = new System.IO.StringReader(strXML.ToString());
+            strXML.Length = 0;
+            GetXMLSafeString(strXML, pReader);
         }
 
         public static void GetXMLSafeString(System.Text.StringBuilder strXMLBuilder, System.IO.TextReader pTextReader)
