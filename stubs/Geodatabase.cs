@@ -178,61 +178,20 @@ namespace ESRI.ArcGIS.Geodatabase
     }
 
     /// <summary>
-    /// An in-memory geodatabase at one version: its connection properties, DBMS, workspace type and datasets.
-    /// Its version is the VERSION connection property; a workspace made without one is the default version.
+    /// An in-memory geodatabase that is not versioned: its connection properties, DBMS, workspace type and datasets.
     /// </summary>
-    public class WorkspaceClass : IWorkspace, IFeatureWorkspace, IVersionedWorkspace, IVersion, ISQLSyntax, IDatabaseConnectionInfo2, IDataset
+    public class WorkspaceClass : IWorkspace, IFeatureWorkspace, ISQLSyntax, IDatabaseConnectionInfo2, IDataset
     {
-        private const string DEFAULT_VERSION = "sde.DEFAULT";
-
-        private readonly WorkspaceClass m_pDefaultVersion;
-        private readonly Dictionary<string, WorkspaceClass> m_pVersions;
-        private readonly List<IDataset> m_pDatasets = new List<IDataset>();
+        internal readonly List<IDataset> Datasets = new List<IDataset>();
 
         /// <summary>
-        /// Makes a database, at its default version.
+        /// Makes an empty geodatabase.
         /// </summary>
         public WorkspaceClass(IPropertySet pConnectionProperties, esriWorkspaceType eType, esriConnectionDBMS eDBMS)
         {
             ConnectionProperties = pConnectionProperties;
             Type = eType;
             ConnectionDBMS = eDBMS;
-            m_pDefaultVersion = this;
-            m_pVersions = new Dictionary<string, WorkspaceClass>(StringComparer.OrdinalIgnoreCase);
-            m_pVersions[VersionName] = this;
-        }
-
-        /// <summary>
-        /// Makes another version of the database, holding the datasets that the database holds now.
-        /// </summary>
-        public WorkspaceClass(WorkspaceClass pDatabase, string strVersionName)
-        {
-            object names, values;
-            pDatabase.ConnectionProperties.GetAllProperties(out names, out values);
-            ConnectionProperties = new PropertySetClass();
-            for (int i = 0; i < ((string[])names).Length; i++)
-            {
-                ConnectionProperties.SetProperty(((string[])names)[i], ((object[])values)[i]);
-            }
-            ConnectionProperties.SetProperty("VERSION", strVersionName);
-            Type = pDatabase.Type;
-            ConnectionDBMS = pDatabase.ConnectionDBMS;
-            m_pDefaultVersion = pDatabase.m_pDefaultVersion;
-            m_pVersions = pDatabase.m_pVersions;
-            m_pVersions[strVersionName] = this;
-            foreach (IDataset pDataset in pDatabase.m_pDatasets)
-            {
-                FeatureDatasetClass pFeatureDataset = pDataset as FeatureDatasetClass;
-                if (pFeatureDataset == null)
-                {
-                    CreateTable(pDataset.Name, ((ITable)pDataset).Fields);
-                    continue;
-                }
-                foreach (FeatureClassClass pClass in pFeatureDataset.Classes)
-                {
-                    CreateFeatureClass(pFeatureDataset.Name, pClass.Name, pClass.Fields);
-                }
-            }
         }
 
         /// <summary>
@@ -256,7 +215,7 @@ namespace ESRI.ArcGIS.Geodatabase
         public ITable CreateTable(string strName, IFields pFields)
         {
             TableClass pTable = new TableClass(this, strName, pFields);
-            m_pDatasets.Add(pTable);
+            Datasets.Add(pTable);
             return pTable;
         }
 
@@ -265,11 +224,11 @@ namespace ESRI.ArcGIS.Geodatabase
         /// </summary>
         public IFeatureClass CreateFeatureClass(string strFeatureDatasetName, string strName, IFields pFields)
         {
-            FeatureDatasetClass pFeatureDataset = (FeatureDatasetClass)m_pDatasets.FirstOrDefault(p => p.Type == esriDatasetType.esriDTFeatureDataset && p.Name == strFeatureDatasetName);
+            FeatureDatasetClass pFeatureDataset = (FeatureDatasetClass)Datasets.FirstOrDefault(p => p.Type == esriDatasetType.esriDTFeatureDataset && p.Name == strFeatureDatasetName);
             if (pFeatureDataset == null)
             {
                 pFeatureDataset = new FeatureDatasetClass(this, strFeatureDatasetName);
-                m_pDatasets.Add(pFeatureDataset);
+                Datasets.Add(pFeatureDataset);
             }
             FeatureClassClass pClass = new FeatureClassClass(this, strName, pFields);
             pFeatureDataset.Classes.Add(pClass);
@@ -281,13 +240,101 @@ namespace ESRI.ArcGIS.Geodatabase
         /// </summary>
         public IEnumDatasetName get_DatasetNames(esriDatasetType DatasetType)
         {
-            return new EnumDatasetNameClass(m_pDatasets.Where(p => p.Type == DatasetType).Select(p => (IDatasetName)p.FullName));
+            return new EnumDatasetNameClass(Datasets.Where(p => p.Type == DatasetType).Select(p => (IDatasetName)p.FullName));
         }
 
         internal IDataset FindDataset(string strName)
         {
-            IEnumerable<IDataset> pClasses = m_pDatasets.OfType<FeatureDatasetClass>().SelectMany(p => p.Classes);
-            return m_pDatasets.Concat(pClasses).FirstOrDefault(p => p.Name.Equals(strName, StringComparison.OrdinalIgnoreCase));
+            IEnumerable<IDataset> pClasses = Datasets.OfType<FeatureDatasetClass>().SelectMany(p => p.Classes);
+            return Datasets.Concat(pClasses).FirstOrDefault(p => p.Name.Equals(strName, StringComparison.OrdinalIgnoreCase));
+        }
+
+        /// <summary>
+        /// Splits "db.owner.table", "owner.table" or "table" into its parts.
+        /// </summary>
+        public void ParseTableName(string FullName, out string dbName, out string ownerName, out string TableName)
+        {
+            string[] strParts = FullName.Split('.');
+            TableName = strParts[strParts.Length - 1];
+            ownerName = strParts.Length > 1 ? strParts[strParts.Length - 2] : "";
+            dbName = strParts.Length > 2 ? strParts[strParts.Length - 3] : "";
+        }
+
+        string IDataset.Name
+        {
+            get { return ""; }
+        }
+
+        esriDatasetType IDataset.Type
+        {
+            get { return esriDatasetType.esriDTContainer; }
+        }
+
+        /// <summary>
+        /// The workspace's name, which opens this workspace.
+        /// </summary>
+        public IName FullName
+        {
+            get { return new WorkspaceNameClass(this); }
+        }
+
+        IWorkspace IDataset.Workspace
+        {
+            get { return this; }
+        }
+    }
+
+    /// <summary>
+    /// An in-memory enterprise geodatabase at one version. Its version is the VERSION connection property;
+    /// a workspace made without one is the default version.
+    /// </summary>
+    public class VersionedWorkspaceClass : WorkspaceClass, IVersionedWorkspace, IVersion
+    {
+        private const string DEFAULT_VERSION = "sde.DEFAULT";
+
+        private readonly VersionedWorkspaceClass m_pDefaultVersion;
+        private readonly Dictionary<string, VersionedWorkspaceClass> m_pVersions;
+
+        /// <summary>
+        /// Makes an empty database, at its default version.
+        /// </summary>
+        public VersionedWorkspaceClass(IPropertySet pConnectionProperties, esriConnectionDBMS eDBMS)
+            : base(pConnectionProperties, esriWorkspaceType.esriRemoteDatabaseWorkspace, eDBMS)
+        {
+            m_pDefaultVersion = this;
+            m_pVersions = new Dictionary<string, VersionedWorkspaceClass>(StringComparer.OrdinalIgnoreCase);
+            m_pVersions[VersionName] = this;
+        }
+
+        /// <summary>
+        /// Makes another version of the database, holding the datasets that the database holds now.
+        /// </summary>
+        public VersionedWorkspaceClass(VersionedWorkspaceClass pDatabase, string strVersionName)
+            : base(new PropertySetClass(), esriWorkspaceType.esriRemoteDatabaseWorkspace, pDatabase.ConnectionDBMS)
+        {
+            object names, values;
+            pDatabase.ConnectionProperties.GetAllProperties(out names, out values);
+            for (int i = 0; i < ((string[])names).Length; i++)
+            {
+                ConnectionProperties.SetProperty(((string[])names)[i], ((object[])values)[i]);
+            }
+            ConnectionProperties.SetProperty("VERSION", strVersionName);
+            m_pDefaultVersion = pDatabase.m_pDefaultVersion;
+            m_pVersions = pDatabase.m_pVersions;
+            m_pVersions[strVersionName] = this;
+            foreach (IDataset pDataset in pDatabase.Datasets)
+            {
+                FeatureDatasetClass pFeatureDataset = pDataset as FeatureDatasetClass;
+                if (pFeatureDataset == null)
+                {
+                    CreateTable(pDataset.Name, ((ITable)pDataset).Fields);
+                    continue;
+                }
+                foreach (FeatureClassClass pClass in pFeatureDataset.Classes)
+                {
+                    CreateFeatureClass(pFeatureDataset.Name, pClass.Name, pClass.Fields);
+                }
+            }
         }
 
         /// <summary>
@@ -323,46 +370,12 @@ namespace ESRI.ArcGIS.Geodatabase
         /// </summary>
         public IVersion FindVersion(string Name)
         {
-            WorkspaceClass pVersion;
+            VersionedWorkspaceClass pVersion;
             if (!m_pVersions.TryGetValue(Name, out pVersion))
             {
                 throw new COMException("Version not found: " + Name);
             }
             return pVersion;
-        }
-
-        /// <summary>
-        /// Splits "db.owner.table", "owner.table" or "table" into its parts.
-        /// </summary>
-        public void ParseTableName(string FullName, out string dbName, out string ownerName, out string TableName)
-        {
-            string[] strParts = FullName.Split('.');
-            TableName = strParts[strParts.Length - 1];
-            ownerName = strParts.Length > 1 ? strParts[strParts.Length - 2] : "";
-            dbName = strParts.Length > 2 ? strParts[strParts.Length - 3] : "";
-        }
-
-        string IDataset.Name
-        {
-            get { return ""; }
-        }
-
-        esriDatasetType IDataset.Type
-        {
-            get { return esriDatasetType.esriDTContainer; }
-        }
-
-        /// <summary>
-        /// The workspace's name, which opens this workspace.
-        /// </summary>
-        public IName FullName
-        {
-            get { return new WorkspaceNameClass(this); }
-        }
-
-        IWorkspace IDataset.Workspace
-        {
-            get { return this; }
         }
     }
 
