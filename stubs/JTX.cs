@@ -320,11 +320,14 @@ namespace ESRI.ArcGIS.JTX
         public List<Tuple<IJTXActivityType, IPropertySet, string>> History { get; private set; }
 
         /// <summary>
-        /// Writes the stored map document to the path.
+        /// Writes the stored map document to the path, as a new file: an existing file there is not overwritten.
         /// </summary>
         public void RetrieveMXD(string Path)
         {
-            File.WriteAllBytes(Path, MXD);
+            using (FileStream pFile = new FileStream(Path, FileMode.CreateNew))
+            {
+                pFile.Write(MXD, 0, MXD.Length);
+            }
         }
 
         /// <summary>
