@@ -141,55 +141,68 @@ namespace ESRI.ArcGIS.JTX.CommonUtilities.Tests
             Assert.False(JTXUtilities.GetShowInfragisticsCustomize());
         }
 
-        [Fact]
-        public void ConfigAndHelpFilesOfTheCulture()
+        // Installs Workflow Manager in the test folder, with French (Canada) as its language
+        private void InstallFrenchCanadian()
         {
             using (RegistryKey pKey = WMXKey())
             {
                 pKey.SetValue(Constants.INSTALLDIR_KEY, m_strRoot);
             }
             JTXUtilityClass.UICultureName = "fr-CA";
-            Directory.CreateDirectory(InRoot("config", "fr-CA"));
-            Directory.CreateDirectory(InRoot("Help", "fr-CA"));
-            File.WriteAllText(InRoot("config", "fr-CA", "jtxuiconfig.xml"), "<config/>");
-            File.WriteAllText(InRoot("Help", "fr-CA", Constants.HELPCHM_NAME), "help");
+        }
 
-            Assert.Equal(InRoot("config", "fr-CA", "jtxuiconfig.xml"), JTXUtilities.GetJTXConfigFilePath());
-            Assert.Equal(InRoot("Help", "fr-CA", Constants.HELPCHM_NAME), JTXUtilities.GetHelpLocation());
+        // Writes the config and help files into the language's folders
+        private void AddLanguage(string strLanguage)
+        {
+            Directory.CreateDirectory(InRoot("config", strLanguage));
+            Directory.CreateDirectory(InRoot("Help", strLanguage));
+            File.WriteAllText(InRoot("config", strLanguage, "jtxuiconfig.xml"), "<config/>");
+            File.WriteAllText(InRoot("Help", strLanguage, Constants.HELPCHM_NAME), "help");
+        }
+
+        // Asserts that the config and help files are those of the language's folders ("" for the base folders)
+        private void AssertFilesOf(string strLanguage)
+        {
+            Assert.Equal(InRoot("config", strLanguage, "jtxuiconfig.xml"), JTXUtilities.GetJTXConfigFilePath());
+            Assert.Equal(InRoot("Help", strLanguage, Constants.HELPCHM_NAME), JTXUtilities.GetHelpLocation());
+        }
+
+        [Fact]
+        public void ConfigAndHelpFilesOfTheCulture()
+        {
+            InstallFrenchCanadian();
+            AddLanguage("fr-CA");
+            AssertFilesOf("fr-CA");
         }
 
         [Fact]
         public void ConfigAndHelpFilesFallBackToTheNeutralLanguageThenTheBase()
         {
+            InstallFrenchCanadian();
+            AssertFilesOf("");
+            AddLanguage("fr");
+            AssertFilesOf("fr");
+        }
+
+        // A connection file of release 10.7 under ALLUSERSPROFILE, and the new connection folder in the settings
+        private void AddOldConnectionFile()
+        {
+            Environment.SetEnvironmentVariable("ALLUSERSPROFILE", m_strRoot);
+            Directory.CreateDirectory(InRoot("ESRI\\WMX\\10.7\\Database"));
+            File.WriteAllText(InRoot("ESRI\\WMX\\10.7\\Database", "repository.jtc"), "10.7");
             using (RegistryKey pKey = WMXKey())
             {
-                pKey.SetValue(Constants.INSTALLDIR_KEY, m_strRoot);
+                pKey.SetValue(Constants.CONNPATH_KEY, InRoot("conn"));
             }
-            JTXUtilityClass.UICultureName = "fr-CA";
-            Assert.Equal(InRoot("config", "jtxuiconfig.xml"), JTXUtilities.GetJTXConfigFilePath());
-            Assert.Equal(InRoot("Help", Constants.HELPCHM_NAME), JTXUtilities.GetHelpLocation());
-
-            Directory.CreateDirectory(InRoot("config", "fr"));
-            Directory.CreateDirectory(InRoot("Help", "fr"));
-            File.WriteAllText(InRoot("config", "fr", "jtxuiconfig.xml"), "<config/>");
-            File.WriteAllText(InRoot("Help", "fr", Constants.HELPCHM_NAME), "help");
-            Assert.Equal(InRoot("config", "fr", "jtxuiconfig.xml"), JTXUtilities.GetJTXConfigFilePath());
-            Assert.Equal(InRoot("Help", "fr", Constants.HELPCHM_NAME), JTXUtilities.GetHelpLocation());
         }
 
         [Fact]
         public void ConnectionFilesOfTheNewestEarlierReleaseAreCopied()
         {
-            Environment.SetEnvironmentVariable("ALLUSERSPROFILE", m_strRoot);
-            Directory.CreateDirectory(InRoot("ESRI\\WMX\\10.7\\Database"));
-            Directory.CreateDirectory(InRoot("ESRI\\WMX\\10.6\\Database"));
-            File.WriteAllText(InRoot("ESRI\\WMX\\10.7\\Database", "repository.jtc"), "10.7");
+            AddOldConnectionFile();
             File.WriteAllText(InRoot("ESRI\\WMX\\10.7\\Database", "notes.txt"), "not a connection");
+            Directory.CreateDirectory(InRoot("ESRI\\WMX\\10.6\\Database"));
             File.WriteAllText(InRoot("ESRI\\WMX\\10.6\\Database", "older.jtc"), "10.6");
-            using (RegistryKey pKey = WMXKey())
-            {
-                pKey.SetValue(Constants.CONNPATH_KEY, InRoot("conn"));
-            }
 
             JTXUtilities.CopyExistingConnectionFiles();
 
@@ -200,14 +213,8 @@ namespace ESRI.ArcGIS.JTX.CommonUtilities.Tests
         [Fact]
         public void ExistingConnectionFolderGetsNothing()
         {
-            Environment.SetEnvironmentVariable("ALLUSERSPROFILE", m_strRoot);
-            Directory.CreateDirectory(InRoot("ESRI\\WMX\\10.7\\Database"));
-            File.WriteAllText(InRoot("ESRI\\WMX\\10.7\\Database", "repository.jtc"), "10.7");
+            AddOldConnectionFile();
             Directory.CreateDirectory(InRoot("conn"));
-            using (RegistryKey pKey = WMXKey())
-            {
-                pKey.SetValue(Constants.CONNPATH_KEY, InRoot("conn"));
-            }
 
             JTXUtilities.CopyExistingConnectionFiles();
 
