@@ -8,7 +8,7 @@ namespace ESRI.ArcGIS.JTX.CommonUtilities
     public static class msgVerbosity
     {
         /// <summary>
-        /// Verbose messages: above general information, written only when the LogLevel setting asks for verbose logging.
+        /// Verbose messages: one step above general information, so they count only when the LogLevel setting asks for verbose logging.
         /// </summary>
         public const int verboseAlways = (int)jtxLogLevel.jtxLogLevelGeneralInformation + 1;
     }
