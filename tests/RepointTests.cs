@@ -107,6 +107,11 @@ namespace ESRI.ArcGIS.JTX.CommonUtilities.Tests
             Assert.Null(pWells.FeatureClass);
             Assert.Equal("gis.GIS.Wells", ((IDatasetName)pWells.DataSourceName).Name);
             Assert.Equal(Read(pMap), pMap.ChangeEvents.Select(p => p.Item2));
+
+            // Without switching the data workspace, only the same fully qualified names are looked for
+            pMap = Map(pOld, "gis.GIS.");
+            Assert.True(MXDUtilities.RepointSource(m_pDB, pNew, pMap, true, false, true, true));
+            Assert.All(Read(pMap), Assert.Null);
         }
 
         [Fact]

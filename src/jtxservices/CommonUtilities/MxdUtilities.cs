@@ -140,7 +140,7 @@ namespace ESRI.ArcGIS.JTX.CommonUtilities
 
         public static bool RepointSource(IJTXDatabase2 database, IWorkspace newWS, IMap map, bool bChangeVersion, bool bSwitchDataWorkspace, bool bChangeUser, bool bFireEvents)
         {
-            return RepointSource(database, newWS, map, bChangeVersion, true, bChangeUser, bFireEvents, null);
+            return RepointSource(database, newWS, map, bChangeVersion, bSwitchDataWorkspace, bChangeUser, bFireEvents, null);
         }
 
         private static bool RepointSource(IJTXDatabase2 database, IWorkspace newWS, IMap map, bool bChangeVersion, bool bSwitchDataWorkspace, bool bChangeUser, bool bFireEvents, ESRI.ArcGIS.esriSystem.IJSONObject mapInfo)
