@@ -220,10 +220,16 @@ namespace ESRI.ArcGIS.Geodatabase
         }
 
         /// <summary>
-        /// Adds a feature class with the fields inside the named feature dataset, made when missing.
+        /// Adds a feature class with the fields inside the named feature dataset, made when missing; at the top level when the name is null.
         /// </summary>
         public IFeatureClass CreateFeatureClass(string strFeatureDatasetName, string strName, IFields pFields)
         {
+            if (strFeatureDatasetName == null)
+            {
+                FeatureClassClass pTopClass = new FeatureClassClass(this, strName, pFields);
+                Datasets.Add(pTopClass);
+                return pTopClass;
+            }
             FeatureDatasetClass pFeatureDataset = (FeatureDatasetClass)Datasets.FirstOrDefault(p => p.Type == esriDatasetType.esriDTFeatureDataset && p.Name == strFeatureDatasetName);
             if (pFeatureDataset == null)
             {

@@ -99,10 +99,13 @@ namespace ESRI.ArcGIS.JTX.CommonUtilities.Tests
             MapClass pMap = Map(pOld, "gis.GIS.");
             FeatureLayerClass pWells = Layer(pOld, "gis.GIS.Wells");
             pMap.AddLayer(pWells);
+            // A feature class outside any feature dataset
+            pMap.AddLayer(new FeatureLayerClass("Hydrants", pOld.CreateFeatureClass(null, "gis.GIS.Hydrants", m_pFields)));
+            pNew.CreateFeatureClass(null, "gis2.EDITOR.Hydrants", m_pFields);
 
             Assert.True(MXDUtilities.RepointSource(m_pDB, pNew, pMap, true, true, true, true));
 
-            Assert.Equal(new[] { "gis2.EDITOR.Parcels", "gis2.EDITOR.Roads", "gis2.EDITOR.Owners" }, Read(pMap).Select(p => p.Name));
+            Assert.Equal(new[] { "gis2.EDITOR.Parcels", "gis2.EDITOR.Roads", "gis2.EDITOR.Hydrants", "gis2.EDITOR.Owners" }, Read(pMap).Select(p => p.Name));
             Assert.All(Read(pMap), p => Assert.Same(pNew, p.Workspace));
             Assert.Null(pWells.FeatureClass);
             Assert.Equal("gis.GIS.Wells", ((IDatasetName)pWells.DataSourceName).Name);

@@ -54,6 +54,9 @@ namespace ESRI.ArcGIS.JTX.CommonUtilities.InternalClasses
                 pEnumDSName = m_pWS.get_DatasetNames(esriDatasetType.esriDTTable);
                 AddNames(pSQLSyntax, pEnumDSName, m_pDatasetNames);
 
+                pEnumDSName = m_pWS.get_DatasetNames(esriDatasetType.esriDTFeatureClass);
+                AddNames(pSQLSyntax, pEnumDSName, m_pDatasetNames);
+
                 pEnumDSName = m_pWS.get_DatasetNames(esriDatasetType.esriDTFeatureDataset);
                 pEnumDSName.Reset();
 
