@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Runtime.InteropServices;
 using ESRI.ArcGIS.esriSystem;
 using ESRI.ArcGIS.Geodatabase;
 using ESRI.ArcGIS.JTX.CommonUtilities;
@@ -72,7 +73,7 @@ namespace ESRI.ArcGIS.JTX.CommonUtilities.Tests
         [Fact]
         public void UpgradeAddsMissingFieldsAndWidensShortStrings()
         {
-            TableClass pTable = NewJobsTable("first job", "second");
+            TableClass pTable = NewJobsTable("first job", null);
             IFields pExpected = new FieldsClass(
                 new FieldClass("JOB_NAME", esriFieldType.esriFieldTypeString, 50),
                 new FieldClass("STAGE", esriFieldType.esriFieldTypeString, 20),
@@ -81,7 +82,7 @@ namespace ESRI.ArcGIS.JTX.CommonUtilities.Tests
             JTXUtilities.UpgradeTable(pTable.Workspace, pTable, pExpected);
 
             Assert.Equal(50, pTable.Fields.get_Field(pTable.FindField("JOB_NAME")).Length);
-            Assert.Equal(new object[] { "first job", "second" }, Values(pTable, "JOB_NAME"));
+            Assert.Equal(new object[] { "first job", DBNull.Value }, Values(pTable, "JOB_NAME"));
             Assert.Equal(new object[] { DBNull.Value, DBNull.Value }, Values(pTable, "STAGE"));
             Assert.Equal(esriFieldType.esriFieldTypeGlobalID, pTable.Fields.get_Field(pTable.FindField("GLOBALID")).Type);
             Assert.All(Values(pTable, "GLOBALID"), p => Guid.Parse((string)p));
@@ -96,15 +97,34 @@ namespace ESRI.ArcGIS.JTX.CommonUtilities.Tests
             Assert.Equal(Properties.Resources.UpgradeTableAddShapeError, e.Message);
         }
 
+        // A table whose schema another user has locked: its fields can't be deleted
+        private class LockedTable : ITable
+        {
+            private readonly ITable m_pTable;
+
+            public LockedTable(ITable pTable)
+            {
+                m_pTable = pTable;
+            }
+
+            public IFields Fields { get { return m_pTable.Fields; } }
+            public int FindField(string Name) { return m_pTable.FindField(Name); }
+            public ICursor Search(IQueryFilter QueryFilter, bool Recycling) { return m_pTable.Search(QueryFilter, Recycling); }
+            public ICursor Update(IQueryFilter QueryFilter, bool Recycling) { return m_pTable.Update(QueryFilter, Recycling); }
+            public void AddField(IField Field) { m_pTable.AddField(Field); }
+            public void DeleteField(IField Field) { throw new COMException("Cannot acquire a schema lock"); }
+        }
+
         [Fact]
         public void FailedWideningReportsFalseOrRethrows()
         {
-            TableClass pTable = NewJobsTable("first job", null);
+            TableClass pTable = NewJobsTable("first job");
+            ITable pLocked = new LockedTable(pTable);
             IField pExpected = new FieldClass("JOB_NAME", esriFieldType.esriFieldTypeString, 50);
             IField pExisting = pTable.Fields.get_Field(0);
 
-            Assert.False(JTXUtilities.UpgradeTableField(pTable.Workspace, pTable, pExpected, pExisting, true));
-            Assert.Throws<InvalidCastException>(() => JTXUtilities.UpgradeTableField(pTable.Workspace, pTable, pExpected, pExisting, false));
+            Assert.False(JTXUtilities.UpgradeTableField(pTable.Workspace, pLocked, pExpected, pExisting, true));
+            Assert.Throws<COMException>(() => JTXUtilities.UpgradeTableField(pTable.Workspace, pLocked, pExpected, pExisting, false));
             Assert.Equal(10, pTable.Fields.get_Field(0).Length);
         }
     }

@@ -654,14 +654,15 @@ namespace ESRI.ArcGIS.JTX.CommonUtilities
                     ipQueryFilter.WhereClause = "";
                     ICursor ipCursor = ipTable.Search(ipQueryFilter, false);
 
-                    Dictionary<int, string> dsOldValues = new Dictionary<int, string>();
+                    // The values are kept as read, so that a null stays a null
+                    Dictionary<int, object> dsOldValues = new Dictionary<int, object>();
 
                     IRow row = null;
                     while ((row = ipCursor.NextRow()) != null)
                     {
                         int lOID = row.OID;
-                        string strValue = (string)row.get_Value(ipCursor.FindField(ipExpectedField.Name));
-                        dsOldValues.Add(lOID, strValue);
+                        object objValue = row.get_Value(ipCursor.FindField(ipExpectedField.Name));
+                        dsOldValues.Add(lOID, objValue);
                     }
 
                     // Remove the field
@@ -680,9 +681,9 @@ namespace ESRI.ArcGIS.JTX.CommonUtilities
                     while ((row = ipCursor.NextRow()) != null)
                     {
                         int lOID = row.OID;
-                        string strValue = dsOldValues[lOID];
+                        object objValue = dsOldValues[lOID];
 
-                        row.set_Value(ipCursor.FindField(ipExpectedField.Name), strValue);
+                        row.set_Value(ipCursor.FindField(ipExpectedField.Name), objValue);
                         row.Store();
                     }
                 }
