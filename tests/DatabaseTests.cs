@@ -125,6 +125,7 @@ namespace ESRI.ArcGIS.JTX.CommonUtilities.Tests
 
             Assert.False(JTXUtilities.UpgradeTableField(pTable.Workspace, pLocked, pExpected, pExisting, true));
             Assert.Throws<COMException>(() => JTXUtilities.UpgradeTableField(pTable.Workspace, pLocked, pExpected, pExisting, false));
+            Assert.Throws<COMException>(() => JTXUtilities.UpgradeTable(pTable.Workspace, pLocked, new FieldsClass(pExpected)));
             Assert.Equal(10, pTable.Fields.get_Field(0).Length);
         }
     }

@@ -183,7 +183,7 @@ namespace ESRI.ArcGIS.JTX.CommonUtilities.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Upgrade error: do not understand field.
+        ///   Looks up a localized string similar to Could not upgrade the field {0} of the table {1}: {2}.
         /// </summary>
         public static string UpgradeTableFieldError {
             get {

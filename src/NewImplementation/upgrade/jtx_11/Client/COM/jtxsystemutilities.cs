@@ -695,6 +695,7 @@ namespace ESRI.ArcGIS.JTX.CommonUtilities
                     if (!IsServer())
                     {
                         string strDisplayInfo = String.Format(ESRI.ArcGIS.JTX.CommonUtilities.Properties.Resources.UpgradeTableFieldError, ipExpectedField.Name, ((IDataset)ipTable).Name, error.Message);
+                        System.Windows.Forms.MessageBox.Show(strDisplayInfo);
                     }
                     return false;
                 }
@@ -739,7 +740,7 @@ namespace ESRI.ArcGIS.JTX.CommonUtilities
                 else
                 {
                     IField ipExistingField = ipTable.Fields.get_Field(existingFieldIndex);
-                    UpgradeTableField(ipWorkspace, ipTable, ipExpectedField, ipExistingField, true);
+                    UpgradeTableField(ipWorkspace, ipTable, ipExpectedField, ipExistingField, false);
                 }
             }
         }
