@@ -665,6 +665,12 @@ namespace ESRI.ArcGIS.JTX.CommonUtilities
                         dsOldValues.Add(lOID, objValue);
                     }
 
+                    // Release the search cursor, so that it holds no lock on the table while the field is deleted
+                    if (System.Runtime.InteropServices.Marshal.IsComObject(ipCursor))
+                    {
+                        System.Runtime.InteropServices.Marshal.ReleaseComObject(ipCursor);
+                    }
+
                     // Remove the field
                     ipTable.DeleteField(ipExistingField);
 
@@ -685,6 +691,10 @@ namespace ESRI.ArcGIS.JTX.CommonUtilities
 
                         row.set_Value(ipCursor.FindField(ipExpectedField.Name), objValue);
                         row.Store();
+                    }
+                    if (System.Runtime.InteropServices.Marshal.IsComObject(ipCursor))
+                    {
+                        System.Runtime.InteropServices.Marshal.ReleaseComObject(ipCursor);
                     }
                 }
             }
