@@ -40,9 +40,9 @@ namespace ESRI.ArcGIS.JTX.Utilities
       {
         return m_type.GetMethod(methodName).Invoke(null, args);
       }
-      catch (Exception)
+      catch (Exception e)
       {
-        throw new Exception(string.Format(Resources.InvalidMethodName, methodName));
+        throw new Exception(string.Format(Resources.InvalidMethodName, methodName), e);
       }
     }    
   }
