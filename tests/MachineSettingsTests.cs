@@ -81,10 +81,11 @@ namespace ESRI.ArcGIS.JTX.CommonUtilities.Tests
             JTXUtilities.RegisterSpatialNotifier("HKEY_CLASSES_ROOT\\" + CLASS_KEY);
             JTXUtilities.RegisterSpatialNotifierEditor("HKEY_CLASSES_ROOT\\" + CLASS_KEY);
             JTXUtilities.JTXCATIDType[] eTypes = { JTXUtilities.JTXCATIDType.CustomSteps, JTXUtilities.JTXCATIDType.SpatialNotifiers, JTXUtilities.JTXCATIDType.SpatialNotifierEditors };
-            foreach (JTXUtilities.JTXCATIDType eType in eTypes)
+            string[] strCategories = { "JTX Custom Steps", "JTX Spatial Notifiers", "JTX Spatial Notifier Editors" };
+            for (int i = 0; i < eTypes.Length; i++)
             {
-                string strCATID = JTXUtilities.GetJTXCATIDString(eType);
-                Assert.Equal("JTX Custom Steps", Registry.ClassesRoot.OpenSubKey("Component Categories\\" + strCATID).GetValue("409"));
+                string strCATID = JTXUtilities.GetJTXCATIDString(eTypes[i]);
+                Assert.Equal(strCategories[i], Registry.ClassesRoot.OpenSubKey("Component Categories\\" + strCATID).GetValue("409"));
                 Assert.NotNull(Registry.ClassesRoot.OpenSubKey(CLASS_KEY + "\\Implemented Categories\\" + strCATID));
             }
 

@@ -65,7 +65,7 @@ namespace ESRI.ArcGIS.JTX.CommonUtilities
 
                 ESRI.ArcGIS.esriSystem.UID pCatUId = new ESRI.ArcGIS.esriSystem.UIDClass();
                 pCatUId.Value = GetJTXCATIDString(CATIDType);
-                SystemUtilities.CreateComponentCategory("JTX Custom Steps", pCatUId);
+                SystemUtilities.CreateComponentCategory(CATIDType == JTXCATIDType.SpatialNotifiers ? "JTX Spatial Notifiers" : CATIDType == JTXCATIDType.SpatialNotifierEditors ? "JTX Spatial Notifier Editors" : "JTX Custom Steps", pCatUId);
                 if (!m_createdCategories.ContainsKey(CATIDType))
                 {
                     m_createdCategories.Add(CATIDType, true);
@@ -78,7 +78,7 @@ namespace ESRI.ArcGIS.JTX.CommonUtilities
 
             // Add the CATID as an implemented category to our regkey
             // The "HKEY_CLASSES_ROOT\" prefix is stripped off the key
-            Microsoft.Win32.Registry.ClassesRoot.CreateSubKey(strRegKey.Substring(18) + "\\Implemented Categories\\" + GetJTXCATIDString(CATIDType));
+            Microsoft.Win32.Registry.ClassesRoot.CreateSubKey(strRegKey.Substring(18) + "\\Implemented Categories\\" + GetJTXCATIDString(CATIDType)).Close();
         }
         public static void UnregisterJTXCustomStep(string strRegKey)
         {
