@@ -191,7 +191,10 @@ namespace ESRI.ArcGIS.JTX.CommonUtilities
         {
             try
             {
-                return (System.Environment.ExpandEnvironmentVariables((string)Microsoft.Win32.Registry.LocalMachine.OpenSubKey(Constants.LOCALMACHINE_JTX_KEY).GetValue(Constants.CONNPATH_KEY)));
+                using (Microsoft.Win32.RegistryKey pReg = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(Constants.LOCALMACHINE_JTX_KEY))
+                {
+                    return (System.Environment.ExpandEnvironmentVariables((string)pReg.GetValue(Constants.CONNPATH_KEY)));
+                }
             }
             catch (Exception)
             {
@@ -206,7 +209,11 @@ namespace ESRI.ArcGIS.JTX.CommonUtilities
         {
             try
             {
-                string strPath = System.Environment.ExpandEnvironmentVariables((string)Microsoft.Win32.Registry.LocalMachine.OpenSubKey(Constants.LOCALMACHINE_JTX_KEY).GetValue(Constants.JOBSPATH_KEY));
+                string strPath;
+                using (Microsoft.Win32.RegistryKey pReg = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(Constants.LOCALMACHINE_JTX_KEY))
+                {
+                    strPath = System.Environment.ExpandEnvironmentVariables((string)pReg.GetValue(Constants.JOBSPATH_KEY));
+                }
                 if (!System.IO.Directory.Exists(strPath))
                 {
                     System.IO.Directory.CreateDirectory(strPath);
@@ -229,7 +236,11 @@ namespace ESRI.ArcGIS.JTX.CommonUtilities
         {
             try
             {
-                object objPath = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(Constants.LOCALMACHINE_JTX_KEY).GetValue(Constants.PACKAGESPATH_KEY);
+                object objPath;
+                using (Microsoft.Win32.RegistryKey pReg = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(Constants.LOCALMACHINE_JTX_KEY))
+                {
+                    objPath = pReg.GetValue(Constants.PACKAGESPATH_KEY);
+                }
                 if (objPath == null)
                 {
                     // if the package path is not set, default to the jobs path
@@ -634,6 +645,13 @@ namespace ESRI.ArcGIS.JTX.CommonUtilities
             {
                 bRetVal = false;
             }
+            finally
+            {
+                if (pReg != null)
+                {
+                    pReg.Close();
+                }
+            }
 
             return bRetVal;
         }
@@ -914,7 +932,10 @@ namespace ESRI.ArcGIS.JTX.CommonUtilities
         {
             try
             {
-                return ((string)Microsoft.Win32.Registry.LocalMachine.OpenSubKey(Constants.LOCALMACHINE_JTX_KEY).GetValue(Constants.INSTALLDIR_KEY));
+                using (Microsoft.Win32.RegistryKey pReg = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(Constants.LOCALMACHINE_JTX_KEY))
+                {
+                    return ((string)pReg.GetValue(Constants.INSTALLDIR_KEY));
+                }
             }
             catch (Exception)
             {
@@ -929,7 +950,10 @@ namespace ESRI.ArcGIS.JTX.CommonUtilities
         {
             try
             {
-                return ((int)Microsoft.Win32.Registry.LocalMachine.OpenSubKey(Constants.LOCALMACHINE_JTX_KEY).GetValue(Constants.LOGLEVEL_KEY));
+                using (Microsoft.Win32.RegistryKey pReg = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(Constants.LOCALMACHINE_JTX_KEY))
+                {
+                    return ((int)pReg.GetValue(Constants.LOGLEVEL_KEY));
+                }
             }
             catch (Exception)
             {
