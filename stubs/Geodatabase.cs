@@ -224,11 +224,11 @@ namespace ESRI.ArcGIS.Geodatabase
         /// </summary>
         public IFeatureClass CreateFeatureClass(string strFeatureDatasetName, string strName, IFields pFields)
         {
+            FeatureClassClass pClass = new FeatureClassClass(this, strName, pFields);
             if (strFeatureDatasetName == null)
             {
-                FeatureClassClass pTopClass = new FeatureClassClass(this, strName, pFields);
-                Datasets.Add(pTopClass);
-                return pTopClass;
+                Datasets.Add(pClass);
+                return pClass;
             }
             FeatureDatasetClass pFeatureDataset = (FeatureDatasetClass)Datasets.FirstOrDefault(p => p.Type == esriDatasetType.esriDTFeatureDataset && p.Name == strFeatureDatasetName);
             if (pFeatureDataset == null)
@@ -236,7 +236,6 @@ namespace ESRI.ArcGIS.Geodatabase
                 pFeatureDataset = new FeatureDatasetClass(this, strFeatureDatasetName);
                 Datasets.Add(pFeatureDataset);
             }
-            FeatureClassClass pClass = new FeatureClassClass(this, strName, pFields);
             pFeatureDataset.Classes.Add(pClass);
             return pClass;
         }
