@@ -586,7 +586,7 @@ namespace ESRI.ArcGIS.JTX.CommonUtilities
                 }
                 catch (Exception)
                 {
-                    return DateTime.Now;
+                    throw;
                 }
             }
             esriConnectionDBMS connDBMS = ipConnectionInfo.ConnectionDBMS;
@@ -620,7 +620,7 @@ namespace ESRI.ArcGIS.JTX.CommonUtilities
             }
             catch (Exception)
             {
-                return DateTime.Now;
+                throw;
             }
         }
 
