@@ -300,9 +300,6 @@ namespace ESRI.ArcGIS.JTX.CommonUtilities
 
         public static void AddAttachmentToJob(IJTXDatabase ipDatabase, int jobID, string strFile, jtxFileStorageType eStorageType)
         {
-#pragma warning disable 219,168
-            IJTXLocalSettings ipLocalSettings = ipDatabase.ConfigurationManager as IJTXLocalSettings;
-#pragma warning restore 219,168
             IJTXConfiguration ipConfiguration = ipDatabase.ConfigurationManager;
             IJTXJob ipJob = ipDatabase.JobManager.GetJob(jobID);
 
@@ -381,10 +378,9 @@ namespace ESRI.ArcGIS.JTX.CommonUtilities
             // Copy files to new path
             foreach (string file in files)
             {
-                string localFile = file;
                 string newFilePath = System.IO.Path.Combine(strConnPath, System.IO.Path.GetFileName(file));
-                System.IO.File.Copy(localFile, newFilePath);
-                System.IO.FileInfo finfo = new System.IO.FileInfo(localFile);
+                System.IO.File.Copy(file, newFilePath);
+                System.IO.FileInfo finfo = new System.IO.FileInfo(file);
                 System.IO.FileInfo ninfo = new System.IO.FileInfo(newFilePath);
                 FileSecurity accessControl = finfo.GetAccessControl();
                 accessControl.SetAccessRuleProtection(isProtected: true, preserveInheritance: true);
@@ -529,7 +525,6 @@ namespace ESRI.ArcGIS.JTX.CommonUtilities
             {
                 return dtValue.ToString();
             }
-            esriConnectionDBMS connDBMS = ipConnectionInfo.ConnectionDBMS;
             string strDate = dtValue.ToString(Constants.QUERY_SHORT_DATE_FORMAT);
             string strTime = dtValue.ToString(Constants.QUERY_SHORT_TIME_FORMAT);
             return GenerateDBMSDate(ipWorkspace, strDate + " " + strTime);
@@ -580,14 +575,7 @@ namespace ESRI.ArcGIS.JTX.CommonUtilities
             IDatabaseConnectionInfo2 ipConnectionInfo = (IDatabaseConnectionInfo2)ipWorkspace;
             if (ipConnectionInfo == null)
             {
-                try
-                {
-                    return DateTime.Parse(strDBMSDateTime);
-                }
-                catch (Exception)
-                {
-                    throw;
-                }
+                return DateTime.Parse(strDBMSDateTime);
             }
             esriConnectionDBMS connDBMS = ipConnectionInfo.ConnectionDBMS;
             string strReturn = "";
@@ -611,17 +599,10 @@ namespace ESRI.ArcGIS.JTX.CommonUtilities
             {
                 strReturn = strDBMSDateTime.Substring(1, 19);
             }
-            try
-            {
-                DateTimeFormatInfo customFormat = new DateTimeFormatInfo();
-                customFormat.ShortDatePattern = Constants.QUERY_SHORT_DATE_FORMAT;
-                customFormat.ShortTimePattern = Constants.QUERY_SHORT_TIME_FORMAT;
-                return DateTime.Parse(strReturn, customFormat);
-            }
-            catch (Exception)
-            {
-                throw;
-            }
+            DateTimeFormatInfo customFormat = new DateTimeFormatInfo();
+            customFormat.ShortDatePattern = Constants.QUERY_SHORT_DATE_FORMAT;
+            customFormat.ShortTimePattern = Constants.QUERY_SHORT_TIME_FORMAT;
+            return DateTime.Parse(strReturn, customFormat);
         }
 
         /// <summary>
@@ -696,7 +677,6 @@ namespace ESRI.ArcGIS.JTX.CommonUtilities
                     ((IFieldEdit)ipExistingField).Length = ipExpectedField.Length;
                     ipTable.AddField(ipExistingField);
 
-                    ipQueryFilter = null;
                     ipQueryFilter = new QueryFilterClass();
                     ipQueryFilter.AddField("OBJECTID");
                     ipQueryFilter.AddField(ipExistingField.Name);
@@ -740,9 +720,6 @@ namespace ESRI.ArcGIS.JTX.CommonUtilities
         /// <param name="ipExpectedFields"></param>
         public static void UpgradeTable(IWorkspace ipWorkspace, ITable ipTable, IFields ipExpectedFields)
         {
-#pragma warning disable 219, 168
-            IFields ipExistingFields = ipTable.Fields;
-#pragma warning restore 219, 168
             int lFieldCount = ipExpectedFields.FieldCount;
             for (int fieldIndex = 0; fieldIndex < lFieldCount; fieldIndex++)
             {
