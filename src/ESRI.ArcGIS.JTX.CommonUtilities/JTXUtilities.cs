@@ -940,13 +940,13 @@ namespace ESRI.ArcGIS.JTX.CommonUtilities
 
         public static void StoreConnProp(IPropertySet pProps, IJTXDatabase pDB)
         {
-            Microsoft.Win32.RegistryKey subKey1 = null;
+            Microsoft.Win32.RegistryKey pConnKey = null;
             try
             {
-                subKey1 = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(Constants.CURRENT_USER_JTX_KEY + "\\" + Constants.WMX_CONN_FACTORY_KEY, true);
-                if (subKey1 == null)
+                pConnKey = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(Constants.CURRENT_USER_JTX_KEY + "\\" + Constants.WMX_CONN_FACTORY_KEY, true);
+                if (pConnKey == null)
                 {
-                    subKey1 = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(Constants.CURRENT_USER_JTX_KEY + "\\" + Constants.WMX_CONN_FACTORY_KEY);
+                    pConnKey = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(Constants.CURRENT_USER_JTX_KEY + "\\" + Constants.WMX_CONN_FACTORY_KEY);
                 }
 
                 Dictionary<string, string> dict = SystemUtilities.PropertySetToDictionary(pProps);
@@ -961,7 +961,7 @@ namespace ESRI.ArcGIS.JTX.CommonUtilities
                     {
                         strVal = "";
                     }
-                    subKey1.SetValue(sProp, strVal, Microsoft.Win32.RegistryValueKind.String);
+                    pConnKey.SetValue(sProp, strVal, Microsoft.Win32.RegistryValueKind.String);
                 }
             }
             catch (Exception e)
@@ -970,20 +970,20 @@ namespace ESRI.ArcGIS.JTX.CommonUtilities
             }
             finally
             {
-                if (subKey1 != null)
+                if (pConnKey != null)
                 {
-                    subKey1.Close();
+                    pConnKey.Close();
                 }
             }
         }
         public static IPropertySet RetrieveConnProps(IJTXDatabase pDB)
         {
             IPropertySet props = new PropertySetClass();
-            Microsoft.Win32.RegistryKey subKey1 = null;
+            Microsoft.Win32.RegistryKey pConnKey = null;
             try
             {
-                subKey1 = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(Constants.CURRENT_USER_JTX_KEY + "\\" + Constants.WMX_CONN_FACTORY_KEY);
-                if (subKey1 == null)
+                pConnKey = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(Constants.CURRENT_USER_JTX_KEY + "\\" + Constants.WMX_CONN_FACTORY_KEY);
+                if (pConnKey == null)
                 {
                     return props;
                 }
@@ -991,7 +991,7 @@ namespace ESRI.ArcGIS.JTX.CommonUtilities
                 string sVal;
                 foreach (string sProp in Constants.PROPERTY_STORED_PROPS)
                 {
-                    sVal = subKey1.GetValue(sProp) as string;
+                    sVal = pConnKey.GetValue(sProp) as string;
                     if (sVal != null)
                     {
                         props.SetProperty(sProp, sVal);
@@ -1001,7 +1001,7 @@ namespace ESRI.ArcGIS.JTX.CommonUtilities
                 // Set authmode
                 if (props.Count > 0)
                 {
-                    if (string.IsNullOrEmpty(subKey1.GetValue(Constants.PROPERTY_USER) as string))
+                    if (string.IsNullOrEmpty(pConnKey.GetValue(Constants.PROPERTY_USER) as string))
                     {
                         props.SetProperty(Constants.PROPERTY_AUTHMODE, "OSA");
                     }
@@ -1017,9 +1017,9 @@ namespace ESRI.ArcGIS.JTX.CommonUtilities
             }
             finally
             {
-                if (subKey1 != null)
+                if (pConnKey != null)
                 {
-                    subKey1.Close();
+                    pConnKey.Close();
                 }
             }
             return props;
