@@ -157,8 +157,8 @@ namespace ESRI.ArcGIS.JTX.CommonUtilities
                     return false;
                 }
 
-                var oirgVersion = GetVersionFromMap(database, map, newWS);
-                if (oirgVersion == null)
+                var origVersion = GetVersionFromMap(database, map, newWS);
+                if (origVersion == null)
                 {
                     database.LogMessage(msgVerbosity.verboseAlways, Constants.EVENTLOGID_INITIALIZE_ERROR, "Could not determine origin version, not repointing");
                     return false;
@@ -182,8 +182,8 @@ namespace ESRI.ArcGIS.JTX.CommonUtilities
                     newVersion = newVersionedWorkspace.FindVersion(strVersionName);
                 }
 
-                database.LogMessage(msgVerbosity.verboseAlways, Constants.EVENTLOGID_INITIALIZE_ERROR, string.Format("About to repoint layers from {0} to {1}", oirgVersion.VersionName, newVersion.VersionName));
-                changeDBVersion.Execute(oirgVersion, newVersion, (IBasicMap)map);
+                database.LogMessage(msgVerbosity.verboseAlways, Constants.EVENTLOGID_INITIALIZE_ERROR, string.Format("About to repoint layers from {0} to {1}", origVersion.VersionName, newVersion.VersionName));
+                changeDBVersion.Execute(origVersion, newVersion, (IBasicMap)map);
                 database.LogMessage(msgVerbosity.verboseAlways, Constants.EVENTLOGID_INITIALIZE_ERROR, "Done repointing layer");
 
                 return true;
@@ -512,7 +512,7 @@ namespace ESRI.ArcGIS.JTX.CommonUtilities
 
                 database.LogMessage(msgVerbosity.verboseAlways, Constants.EVENTLOGID_INITIALIZE_ERROR, "Repointing the dataset to the new workspace...");
                 IFeatureClass featClass = null;
-                IFeatureLayer featLayer = layer as IFeatureLayer; ;
+                IFeatureLayer featLayer = layer as IFeatureLayer;
                 if (featLayer != null)
                 {
                     featClass = featLayer.FeatureClass;
