@@ -42,7 +42,7 @@ namespace ESRI.ArcGIS.JTX.CommonUtilities.InternalClasses
             m_bSwitchDataWorkspace = bSwitchDataWS;
         }
 
-        private bool NameExists(string strNameIn, esriDatasetType eDSType, bool forceFQ, out IDatasetName strNameOut)
+        private bool NameExists(string strNameIn, esriDatasetType eDSType, bool forceFQ, out IDatasetName pNameOut)
         {            
             Dictionary<string, IDatasetName> pCurrentCache = null;
             ISQLSyntax pSQLSyntax = m_pWS as ISQLSyntax;
@@ -50,8 +50,7 @@ namespace ESRI.ArcGIS.JTX.CommonUtilities.InternalClasses
             //Add Cache Query Here
             if (m_pDatasetNames.Count == 0)
             {
-                IEnumDatasetName pEnumDSName = null;
-                pEnumDSName = m_pWS.get_DatasetNames(esriDatasetType.esriDTTable);
+                IEnumDatasetName pEnumDSName = m_pWS.get_DatasetNames(esriDatasetType.esriDTTable);
                 AddNames(pSQLSyntax, pEnumDSName, m_pDatasetNames);
 
                 pEnumDSName = m_pWS.get_DatasetNames(esriDatasetType.esriDTFeatureClass);
@@ -91,10 +90,10 @@ namespace ESRI.ArcGIS.JTX.CommonUtilities.InternalClasses
                 }
             }
 
-            strNameOut = null;
+            pNameOut = null;
             if (pCurrentCache != null && pCurrentCache.ContainsKey(strNameIn))
             {
-                strNameOut = pCurrentCache[strNameIn];
+                pNameOut = pCurrentCache[strNameIn];
                 return true;
             }
             
@@ -154,7 +153,7 @@ namespace ESRI.ArcGIS.JTX.CommonUtilities.InternalClasses
 
         private void AddCadastralSubtables(ISQLSyntax pSqlSyntax, IDatasetName pDatasetName, Dictionary<esriDatasetType, DatasetNames> pAllNames)
         {
-            ICadastralFabric pCadastralFabric = ((IName)pDatasetName).Open() as IDataset as ICadastralFabric;
+            ICadastralFabric pCadastralFabric = ((IName)pDatasetName).Open() as ICadastralFabric;
             if (pCadastralFabric == null)
             {
                 return;
@@ -198,16 +197,16 @@ namespace ESRI.ArcGIS.JTX.CommonUtilities.InternalClasses
         }
 
         /// <summary>
-        /// Determine if dataset exists.  If return value is true, strNewName will 
+        /// Determine if dataset exists.  If return value is true, pNewDSName will 
         /// have the name of the dataset from the Workspace's perspective.
         /// </summary>
         /// <param name="pCurrentWorkspace"></param>
         /// <param name="strFQDSName"></param>
         /// <param name="forceFQ"></param>
         /// <param name="eDSType"></param>
-        /// <param name="strNewDSName"></param>
+        /// <param name="pNewDSName"></param>
         /// <returns></returns>
-        public bool DatasetExists(IWorkspaceName pCurrentWorkspace, string strFQDSName, esriDatasetType eDSType, bool forceFQ, out IDatasetName strNewDSName)
+        public bool DatasetExists(IWorkspaceName pCurrentWorkspace, string strFQDSName, esriDatasetType eDSType, bool forceFQ, out IDatasetName pNewDSName)
         {
             try
             {
@@ -228,16 +227,16 @@ namespace ESRI.ArcGIS.JTX.CommonUtilities.InternalClasses
                     string strDB;
                     string strTable;
                     pSQLSyntax.ParseTableName(strFQDSName, out strOwner, out strDB, out strTable);
-                    return NameExists(strTable, eDSType, forceFQ, out strNewDSName);
+                    return NameExists(strTable, eDSType, forceFQ, out pNewDSName);
                 }
                 else
                 {
-                    return NameExists(strFQDSName, eDSType, forceFQ, out strNewDSName);
+                    return NameExists(strFQDSName, eDSType, forceFQ, out pNewDSName);
                 }
             }
             catch (Exception)
             {
-                strNewDSName = null;
+                pNewDSName = null;
                 return false;
             }
         }
