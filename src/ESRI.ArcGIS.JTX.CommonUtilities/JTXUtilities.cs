@@ -191,14 +191,22 @@ namespace ESRI.ArcGIS.JTX.CommonUtilities
         {
             try
             {
-                using (Microsoft.Win32.RegistryKey pReg = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(Constants.LOCALMACHINE_JTX_KEY))
-                {
-                    return (System.Environment.ExpandEnvironmentVariables((string)pReg.GetValue(Constants.CONNPATH_KEY)));
-                }
+                return (System.Environment.ExpandEnvironmentVariables((string)GetJTXMachineValue(Constants.CONNPATH_KEY)));
             }
             catch (Exception)
             {
                 return ("..");
+            }
+        }
+
+        /// <summary>
+        /// Read a value of Workflow Manager's machine settings, closing the key after; throws when the key is missing
+        /// </summary>
+        private static object GetJTXMachineValue(string strName)
+        {
+            using (Microsoft.Win32.RegistryKey pReg = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(Constants.LOCALMACHINE_JTX_KEY))
+            {
+                return pReg.GetValue(strName);
             }
         }
 
@@ -209,11 +217,7 @@ namespace ESRI.ArcGIS.JTX.CommonUtilities
         {
             try
             {
-                string strPath;
-                using (Microsoft.Win32.RegistryKey pReg = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(Constants.LOCALMACHINE_JTX_KEY))
-                {
-                    strPath = System.Environment.ExpandEnvironmentVariables((string)pReg.GetValue(Constants.JOBSPATH_KEY));
-                }
+                string strPath = System.Environment.ExpandEnvironmentVariables((string)GetJTXMachineValue(Constants.JOBSPATH_KEY));
                 if (!System.IO.Directory.Exists(strPath))
                 {
                     System.IO.Directory.CreateDirectory(strPath);
@@ -236,11 +240,7 @@ namespace ESRI.ArcGIS.JTX.CommonUtilities
         {
             try
             {
-                object objPath;
-                using (Microsoft.Win32.RegistryKey pReg = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(Constants.LOCALMACHINE_JTX_KEY))
-                {
-                    objPath = pReg.GetValue(Constants.PACKAGESPATH_KEY);
-                }
+                object objPath = GetJTXMachineValue(Constants.PACKAGESPATH_KEY);
                 if (objPath == null)
                 {
                     // if the package path is not set, default to the jobs path
@@ -909,10 +909,7 @@ namespace ESRI.ArcGIS.JTX.CommonUtilities
         {
             try
             {
-                using (Microsoft.Win32.RegistryKey pReg = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(Constants.LOCALMACHINE_JTX_KEY))
-                {
-                    return ((string)pReg.GetValue(Constants.INSTALLDIR_KEY));
-                }
+                return ((string)GetJTXMachineValue(Constants.INSTALLDIR_KEY));
             }
             catch (Exception)
             {
@@ -927,10 +924,7 @@ namespace ESRI.ArcGIS.JTX.CommonUtilities
         {
             try
             {
-                using (Microsoft.Win32.RegistryKey pReg = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(Constants.LOCALMACHINE_JTX_KEY))
-                {
-                    return ((int)pReg.GetValue(Constants.LOGLEVEL_KEY));
-                }
+                return ((int)GetJTXMachineValue(Constants.LOGLEVEL_KEY));
             }
             catch (Exception)
             {
